@@ -1,0 +1,13 @@
+using UnityEngine;
+namespace GARRITIX{
+	[System.Serializable]
+	public enum CommonShaderProperties{
+		_MainTex,
+		_BumpMap,
+		_Cube,
+		_DecalTex,
+		_Detail,
+		_ParallaxMap,
+		Other
+	}
+}

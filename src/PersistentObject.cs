@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PersistentObject : MonoBehaviour {
+	void Start () {
+		DontDestroyOnLoad(gameObject);
+	}
+}

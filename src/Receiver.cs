@@ -1,0 +1,137 @@
+using UnityEngine;
+
+public class Receiver : MonoBehaviour {
+	
+	private float px_;
+	private float py_;
+	private float pz_;
+	private float rx_;
+	private float ry_;
+	private float rz_;
+	
+	private float px;
+	private float py;
+	private float pz;
+	private float rx;
+	private float ry;
+	private float rz;
+	
+	private float currPacketNum = 1;
+	
+	private float lastPacketNum;
+	
+	private float currPacketTS;
+	
+	private float spx;
+	private float spy;
+	private float spz;
+	
+	private float srx;
+	private float sry;
+	private float srz;
+	
+	private bool syncStarted;
+	
+	[SerializeField] private MoveMode moveMode;
+	
+	enum MoveMode {
+		Teleport,
+		Extend,
+		Calculate
+	}
+	
+	/// <summary>
+	/// Fields end with '#' in this order: packet number, px, py, pz, rx, ry, rz. A last field with
+	/// no '#' is dropped, and extra fields are ignored. float.Parse follows the current culture and
+	/// throws on bad text.
+	/// </summary>
+	public void Receive(string message) {
+		string buff = string.Empty;
+		int dataType = 0;
+		
+		for(int i = 0; i < message.Length; i++) {
+			if(message[i] != '#') {
+				buff += message[i];
+			} else {
+				switch(dataType) {
+					case 0:
+						lastPacketNum = currPacketNum;
+						currPacketNum = float.Parse(buff);
+						currPacketTS = Time.time;
+						break;
+					case 1:
+						px_ = px;
+						px = float.Parse(buff);
+						break;
+					case 2:
+						py_ = py;
+						py = float.Parse(buff);
+						break;
+					case 3:
+						pz_ = pz;
+						pz = float.Parse(buff);
+						break;
+					case 4:
+						rx_ = rx;
+						rx = float.Parse(buff);
+						break;
+					case 5:
+						ry_ = ry;
+						ry = float.Parse(buff);
+						break;
+					case 6:
+						rz_ = rz;
+						rz = float.Parse(buff);
+						break;
+				}
+				
+				buff = string.Empty;
+				dataType++;
+			}
+		}
+		
+		if(moveMode == MoveMode.Teleport) {
+			// Teleport places the object one unit off the received x and z.
+			transform.position = new Vector3(px + 1, py, pz + 1);
+			transform.rotation = new Quaternion(rx + 1, ry, rz + 1, 0);
+		} else {
+			CalculateSpeeds();
+		}
+	}
+	
+	private void CalculateSpeeds() {
+		// Assumes 0.05 s per packet. A target 1 unit away, 2 packets later, gives 10 units/s. A
+		// repeated packet number makes coef 0 and the speeds infinite or NaN.
+		float packetNumDiff = (currPacketNum - lastPacketNum);
+		float timeStep = 0.05f;
+		float coef = (timeStep * packetNumDiff);
+		spx = (px - transform.position.x) / (coef);
+		spy = (py - transform.position.y) / (coef);
+		spz = (pz - transform.position.z) / (coef);
+		
+		// These rates are in raw quaternion components, not angles.
+		srx = (rx - transform.rotation.x) / (coef);
+		sry = (ry - transform.rotation.y) / (coef);
+		srz = (rz - transform.rotation.z) / (coef);
+	}
+	
+	private void Update() {
+		if(moveMode == MoveMode.Extend) {
+			// Extend moves only during the 0.05 s after the last packet. Translate and Rotate
+			// default to local space.
+			if(Time.time < currPacketTS + 0.05f) {
+				transform.Translate(spx * Time.deltaTime, spy * Time.deltaTime, spz * Time.deltaTime);
+				transform.Rotate(srx * Time.deltaTime, sry * Time.deltaTime, srz * Time.deltaTime);
+			}
+		} else if(moveMode == MoveMode.Calculate) {
+			// MoveTowards never overshoots the received values.
+			transform.position = new Vector3(Mathf.MoveTowards(transform.position.x, px, Mathf.Abs(spx) * Time.deltaTime),
+											 Mathf.MoveTowards(transform.position.y, py, Mathf.Abs(spy) * Time.deltaTime),
+											 Mathf.MoveTowards(transform.position.z, pz, Mathf.Abs(spz) * Time.deltaTime));
+											 
+			transform.rotation = new Quaternion(Mathf.MoveTowards(transform.rotation.x, rx, Mathf.Abs(srx) * Time.deltaTime), 
+												Mathf.MoveTowards(transform.rotation.y, ry, Mathf.Abs(sry) * Time.deltaTime), 
+												Mathf.MoveTowards(transform.rotation.z, rz, Mathf.Abs(srz) * Time.deltaTime), 0);
+		}
+	}
+}
