@@ -21,12 +21,24 @@ namespace UnityEngine {
 
 		public Vector3 position {
 			get => parent == null ? localPosition : parent.position + parent.rotation * localPosition;
-			set => localPosition = parent == null ? value : parent.rotation.Inverse() * (value - parent.position);
+			set {
+				if (Rejects(value.x + value.y + value.z)) return;
+				localPosition = parent == null ? value : parent.rotation.Inverse() * (value - parent.position);
+			}
 		}
 
 		public Quaternion rotation {
 			get => parent == null ? localRotation : parent.rotation * localRotation;
-			set => localRotation = parent == null ? value : parent.rotation.Inverse() * value;
+			set {
+				if (Rejects(value.x + value.y + value.z + value.w)) return;
+				localRotation = parent == null ? value : parent.rotation.Inverse() * value;
+			}
+		}
+
+		bool Rejects(float sum) {
+			if (!float.IsNaN(sum)) return false;
+			Debug.Log("Transform assign attempt for '" + gameObject.name + "' is not valid: NaN");
+			return true;
 		}
 
 		public Vector3 localEulerAngles {

@@ -50,7 +50,7 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public const float Infinity = float.PositiveInfinity;
-		public static float MoveTowards(float current, float target, float maxDelta) => Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
+		public static float MoveTowards(float current, float target, float maxDelta) => Math.Abs(target - current) <= maxDelta ? target : current + (target >= current ? maxDelta : -maxDelta);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp(t, 0, 1);
 		public static float Sin(float f) => MathF.Sin(f);
 		public static float Abs(float f) => Math.Abs(f);
