@@ -19,6 +19,10 @@ public static class Program {
 		Application.Quit();
 	}
 
+	public static void Play(float seconds) {
+		for (int i = (int)Math.Round(seconds * 60); i > 0; i--) Engine.Frame(1 / 60f);
+	}
+
 	static GameObject Find(string name) {
 		return GameObject.Find(name) ?? throw new ArgumentException("no " + name);
 	}
@@ -26,7 +30,7 @@ public static class Program {
 	static void Run(string[] w) {
 		switch (w[0]) {
 			case "wait":
-				for (int i = (int)Math.Round(float.Parse(w[1]) * 60); i > 0; i--) Engine.Frame(1 / 60f);
+				Play(float.Parse(w[1]));
 				Print();
 				break;
 			case "key": Input.keysUp.Add(Enum.Parse<KeyCode>(w[1])); break;

@@ -91,9 +91,8 @@ public class Receiver : MonoBehaviour {
 		}
 		
 		if(moveMode == MoveMode.Teleport) {
-			// Teleport places the object one unit off the received x and z.
-			transform.position = new Vector3(px + 1, py, pz + 1);
-			transform.rotation = new Quaternion(rx + 1, ry, rz + 1, 0);
+			transform.position = new Vector3(px, py, pz);
+			transform.rotation = new Quaternion(rx, ry, rz, 0);
 		} else {
 			CalculateSpeeds();
 		}

@@ -51,7 +51,7 @@ namespace UnityEngine {
 		}
 
 		public void Rotate(float x, float y, float z) {
-			localRotation = localRotation * Quaternion.Euler(x, y, z);
+			rotation = rotation * Quaternion.Euler(x, y, z);
 		}
 	}
 

@@ -1,0 +1,23 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Game {
+	public static void Load(int level, string moveMode = "Calculate") {
+		Application.Quit();
+		foreach (string field in new[] { "carSpeed", "HORI", "VERTI" })
+			typeof(CarEngineScript).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
+		Scenes.moveMode = moveMode;
+		Scenes.Register();
+		Application.LoadLevel(level);
+	}
+
+	public static T Find<T>(string name) where T : Component => GameObject.Find(name)?.GetComponent<T>();
+
+	public static void Touch(params float[] xy) {
+		Input.touches = new Touch[xy.Length / 2];
+		for (int i = 0; i < Input.touches.Length; i++) Input.touches[i].position = new Vector2(xy[2 * i], xy[2 * i + 1]);
+	}
+}
