@@ -12,7 +12,7 @@ namespace UnityEngine {
 		public string name;
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-			GameObject source = original as GameObject ?? ((Component)original).gameObject;
+			GameObject source = ((Component)original).gameObject;
 			GameObject copy = new GameObject(source.name + "(Clone)");
 			foreach (Component c in source.components) {
 				if (c is Transform) continue;
@@ -23,7 +23,7 @@ namespace UnityEngine {
 			}
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
-			return original is GameObject ? copy : copy.components.Find(c => c.GetType() == original.GetType());
+			return copy.components.Find(c => c.GetType() == original.GetType());
 		}
 
 		public static void Destroy(GameObject obj) {
