@@ -23,6 +23,11 @@ public static class Program {
 		for (int i = (int)Math.Round(seconds * 60); i > 0; i--) Engine.Frame(1 / 60f);
 	}
 
+	public static void Touch(params float[] xy) {
+		Input.touches = new Touch[xy.Length / 2];
+		for (int i = 0; i < Input.touches.Length; i++) Input.touches[i].position = new Vector2(xy[2 * i], xy[2 * i + 1]);
+	}
+
 	static GameObject Find(string name) {
 		return GameObject.Find(name) ?? throw new ArgumentException("no " + name);
 	}
@@ -36,9 +41,7 @@ public static class Program {
 			case "key": Input.keysUp.Add(Enum.Parse<KeyCode>(w[1])); break;
 			case "hold": Input.keysHeld.Add(Enum.Parse<KeyCode>(w[1])); break;
 			case "release": Input.keysHeld.Remove(Enum.Parse<KeyCode>(w[1])); break;
-			case "touch":
-				Input.touches = Enumerable.Range(0, (w.Length - 1) / 2).Select(i => new Touch { position = new Vector2(float.Parse(w[2 * i + 1]), float.Parse(w[2 * i + 2])) }).ToArray();
-				break;
+			case "touch": Touch(w.Skip(1).Select(float.Parse).ToArray()); break;
 			case "tilt": Input.acceleration = new Vector3(float.Parse(w[1]), 0, 0); break;
 			case "axis": Input.axes[w[1]] = float.Parse(w[2]); break;
 			case "wheels":

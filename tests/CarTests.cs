@@ -19,17 +19,17 @@ public class CarTests {
 	[Fact]
 	public void TouchButtonsSteerAndBrakeAndSteeringReturnsWithoutTouch() {
 		CarEngineScript car = Race();
-		Game.Touch(100, 100);
+		Program.Touch(100, 100);
 		Program.Play(0.5f);
 		Assert.Equal(-33, car.FrontLeftWheel.steerAngle, 3);
 		Assert.Equal(150, car.FrontLeftWheel.motorTorque);
-		Game.Touch(300, 100);
+		Program.Touch(300, 100);
 		Program.Play(1);
 		Assert.Equal(33, car.FrontRightWheel.steerAngle, 3);
-		Game.Touch(900, 100);
+		Program.Touch(900, 100);
 		Program.Play(0.1f);
 		Assert.Equal(-150, car.FrontLeftWheel.motorTorque);
-		Game.Touch();
+		Program.Touch();
 		Program.Play(0.5f);
 		Assert.Equal(0, car.FrontLeftWheel.steerAngle, 3);
 		Assert.Equal(150, car.FrontRightWheel.motorTorque);
@@ -40,7 +40,7 @@ public class CarTests {
 	[InlineData(new[] { 100f, 100f, 600f, 600f })]
 	public void TouchOnAButtonEdgeOrASecondFingerBrakes(float[] touches) {
 		CarEngineScript car = Race();
-		Game.Touch(touches);
+		Program.Touch(touches);
 		Program.Play(0.1f);
 		Assert.Equal(-150, car.FrontLeftWheel.motorTorque);
 	}
@@ -53,7 +53,7 @@ public class CarTests {
 		Program.Play(0.1f);
 		Assert.Equal(30 * MathF.Sin(0.7f), car.FrontLeftWheel.steerAngle, 3);
 		Assert.Equal(150, car.FrontLeftWheel.motorTorque);
-		Game.Touch(100, 100);
+		Program.Touch(100, 100);
 		Program.Play(0.1f);
 		Assert.Equal(-150, car.FrontLeftWheel.motorTorque);
 	}
@@ -96,7 +96,7 @@ public class CarTests {
 	[InlineData(225, 10)]
 	public void SteeringNarrowsAndCentreOfMassLowersWithSpeed(float speed, float steer) {
 		CarEngineScript car = Race(speed);
-		Game.Touch(300, 100);
+		Program.Touch(300, 100);
 		Program.Play(0.5f);
 		Assert.Equal(steer * 1.1f, car.FrontLeftWheel.steerAngle, 3);
 		Assert.Equal(-2 - 0.375f * speed / 225, car.rigidbody.centerOfMass.y, 4);

@@ -15,9 +15,4 @@ static class Game {
 	}
 
 	public static T Find<T>(string name) where T : Component => GameObject.Find(name)?.GetComponent<T>();
-
-	public static void Touch(params float[] xy) {
-		Input.touches = new Touch[xy.Length / 2];
-		for (int i = 0; i < Input.touches.Length; i++) Input.touches[i].position = new Vector2(xy[2 * i], xy[2 * i + 1]);
-	}
 }

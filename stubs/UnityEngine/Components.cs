@@ -5,7 +5,7 @@ namespace UnityEngine {
 	public class Transform : Component {
 		Transform parentTransform;
 		public Vector3 localPosition;
-		public Quaternion localRotation = Quaternion.identity;
+		internal Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = new Vector3(1, 1, 1);
 
 		public Transform parent {
