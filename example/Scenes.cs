@@ -78,9 +78,10 @@ public static class Scenes {
 		cinematic.gameObject.AddComponent<Animation>().Play(anims[0]);
 		Set(cinematic, "anims", anims);
 		Set(cinematic, "car", car.transform);
-		Set(cinematic, "uiCam", Add<Camera>("UICam"));
-		Set(cinematic, "raceCam", Add<Camera>("RaceCam"));
-		((Camera)Get(cinematic, "uiCam")).enabled = ((Camera)Get(cinematic, "raceCam")).enabled = false;
+		Camera uiCam = Add<Camera>("UICam"), raceCam = Add<Camera>("RaceCam");
+		uiCam.enabled = raceCam.enabled = false;
+		Set(cinematic, "uiCam", uiCam);
+		Set(cinematic, "raceCam", raceCam);
 		Set(cinematic, "labels", Make("Labels"));
 
 		RadioMan radio = Add<RadioMan>("Radio");
