@@ -16,7 +16,7 @@ public class RadioMan : MonoBehaviour {
 	private int songIndex;
 
 	void Start () {
-		playbackFlags = new float[2];
+		playbackFlags = new float[] {0, Mathf.Infinity};
 		StartCoroutine(Update_());
 		songIndex = 1;
 		Next();

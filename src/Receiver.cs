@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class Receiver : MonoBehaviour {
 	
@@ -15,6 +16,7 @@ public class Receiver : MonoBehaviour {
 	private float rx;
 	private float ry;
 	private float rz;
+	private float rw;
 	
 	private float currPacketNum = 1;
 	
@@ -29,6 +31,7 @@ public class Receiver : MonoBehaviour {
 	private float srx;
 	private float sry;
 	private float srz;
+	private float srw;
 	
 	private bool syncStarted;
 	
@@ -41,9 +44,9 @@ public class Receiver : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Fields end with '#' in this order: packet number, px, py, pz, rx, ry, rz. A last field with
-	/// no '#' is dropped, and extra fields are ignored. float.Parse follows the current culture and
-	/// throws on bad text.
+	/// Fields end with '#' in this order: packet number, px, py, pz, rx, ry, rz, rw. A last field
+	/// with no '#' is dropped, and extra fields are ignored. Numbers use '.' whatever the culture;
+	/// float.Parse throws on bad text.
 	/// </summary>
 	public void Receive(string message) {
 		string buff = string.Empty;
@@ -56,32 +59,35 @@ public class Receiver : MonoBehaviour {
 				switch(dataType) {
 					case 0:
 						lastPacketNum = currPacketNum;
-						currPacketNum = float.Parse(buff);
+						currPacketNum = float.Parse(buff, CultureInfo.InvariantCulture);
 						currPacketTS = Time.time;
 						break;
 					case 1:
 						px_ = px;
-						px = float.Parse(buff);
+						px = float.Parse(buff, CultureInfo.InvariantCulture);
 						break;
 					case 2:
 						py_ = py;
-						py = float.Parse(buff);
+						py = float.Parse(buff, CultureInfo.InvariantCulture);
 						break;
 					case 3:
 						pz_ = pz;
-						pz = float.Parse(buff);
+						pz = float.Parse(buff, CultureInfo.InvariantCulture);
 						break;
 					case 4:
 						rx_ = rx;
-						rx = float.Parse(buff);
+						rx = float.Parse(buff, CultureInfo.InvariantCulture);
 						break;
 					case 5:
 						ry_ = ry;
-						ry = float.Parse(buff);
+						ry = float.Parse(buff, CultureInfo.InvariantCulture);
 						break;
 					case 6:
 						rz_ = rz;
-						rz = float.Parse(buff);
+						rz = float.Parse(buff, CultureInfo.InvariantCulture);
+						break;
+					case 7:
+						rw = float.Parse(buff, CultureInfo.InvariantCulture);
 						break;
 				}
 				
@@ -92,7 +98,7 @@ public class Receiver : MonoBehaviour {
 		
 		if(moveMode == MoveMode.Teleport) {
 			transform.position = new Vector3(px, py, pz);
-			transform.rotation = new Quaternion(rx, ry, rz, 0);
+			transform.rotation = new Quaternion(rx, ry, rz, rw);
 		} else {
 			CalculateSpeeds();
 		}
@@ -100,8 +106,9 @@ public class Receiver : MonoBehaviour {
 	
 	private void CalculateSpeeds() {
 		// Assumes 0.05 s per packet. A target 1 unit away, 2 packets later, gives 10 units/s. A
-		// repeated packet number makes coef 0 and the speeds infinite or NaN.
+		// repeated packet number counts as one packet.
 		float packetNumDiff = (currPacketNum - lastPacketNum);
+		if(packetNumDiff == 0) packetNumDiff = 1;
 		float timeStep = 0.05f;
 		float coef = (timeStep * packetNumDiff);
 		spx = (px - transform.position.x) / (coef);
@@ -112,15 +119,16 @@ public class Receiver : MonoBehaviour {
 		srx = (rx - transform.rotation.x) / (coef);
 		sry = (ry - transform.rotation.y) / (coef);
 		srz = (rz - transform.rotation.z) / (coef);
+		srw = (rw - transform.rotation.w) / (coef);
 	}
 	
 	private void Update() {
 		if(moveMode == MoveMode.Extend) {
-			// Extend moves only during the 0.05 s after the last packet. Translate and Rotate
-			// default to local space.
+			// Extend moves only during the 0.05 s after the last packet.
 			if(Time.time < currPacketTS + 0.05f) {
-				transform.Translate(spx * Time.deltaTime, spy * Time.deltaTime, spz * Time.deltaTime);
-				transform.Rotate(srx * Time.deltaTime, sry * Time.deltaTime, srz * Time.deltaTime);
+				transform.Translate(spx * Time.deltaTime, spy * Time.deltaTime, spz * Time.deltaTime, Space.World);
+				transform.rotation = new Quaternion(transform.rotation.x + srx * Time.deltaTime, transform.rotation.y + sry * Time.deltaTime,
+													transform.rotation.z + srz * Time.deltaTime, transform.rotation.w + srw * Time.deltaTime);
 			}
 		} else if(moveMode == MoveMode.Calculate) {
 			// MoveTowards never overshoots the received values.
@@ -130,7 +138,8 @@ public class Receiver : MonoBehaviour {
 											 
 			transform.rotation = new Quaternion(Mathf.MoveTowards(transform.rotation.x, rx, Mathf.Abs(srx) * Time.deltaTime), 
 												Mathf.MoveTowards(transform.rotation.y, ry, Mathf.Abs(sry) * Time.deltaTime), 
-												Mathf.MoveTowards(transform.rotation.z, rz, Mathf.Abs(srz) * Time.deltaTime), 0);
+												Mathf.MoveTowards(transform.rotation.z, rz, Mathf.Abs(srz) * Time.deltaTime),
+												Mathf.MoveTowards(transform.rotation.w, rw, Mathf.Abs(srw) * Time.deltaTime));
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 public class Sender : MonoBehaviour {
 
@@ -21,13 +22,14 @@ public class Sender : MonoBehaviour {
 
 	IEnumerator SendPlayerData(){
 		while (true) {
-			string message = packetNum.ToString() + "#";
-			message += this._transform.position.x.ToString() + "#";
-			message += this._transform.position.y.ToString() + "#";
-			message += this._transform.position.z.ToString() + "#";
-			message += this._transform.rotation.x.ToString() + "#";
-			message += this._transform.rotation.y.ToString() + "#";
-			message += this._transform.rotation.z.ToString() + "#";
+			string message = packetNum.ToString(CultureInfo.InvariantCulture) + "#";
+			message += this._transform.position.x.ToString(CultureInfo.InvariantCulture) + "#";
+			message += this._transform.position.y.ToString(CultureInfo.InvariantCulture) + "#";
+			message += this._transform.position.z.ToString(CultureInfo.InvariantCulture) + "#";
+			message += this._transform.rotation.x.ToString(CultureInfo.InvariantCulture) + "#";
+			message += this._transform.rotation.y.ToString(CultureInfo.InvariantCulture) + "#";
+			message += this._transform.rotation.z.ToString(CultureInfo.InvariantCulture) + "#";
+			message += this._transform.rotation.w.ToString(CultureInfo.InvariantCulture) + "#";
 			if(Random.value < (1 - packetLossRate)){
 				receiver.Receive(message);	
 			}

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -7,6 +8,10 @@ using Xunit;
 static class Game {
 	public static void Load(int level, string moveMode = "Calculate") {
 		Application.Quit();
+		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
 		foreach (string field in new[] { "carSpeed", "HORI", "VERTI" })
 			typeof(CarEngineScript).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
 		Scenes.moveMode = moveMode;

@@ -30,12 +30,25 @@ public class NetworkTests {
 	public void ReceiverComesToTheSendersPosition(string moveMode) {
 		Game.Load(1, moveMode);
 		Sender sender = Game.Find<Sender>("Sender");
+		sender.transform.rotation = Quaternion.Euler(0, 90, 0);
 		Input.axes["Horizontal"] = 1;
 		Program.Play(1);
 		Input.axes["Horizontal"] = 0;
 		Program.Play(1);
-		Assert.Equal(15, sender.transform.position.x, 3);
-		Assert.Equal(15, sender.receiver.transform.position.x, 1);
+		Assert.Equal(-15, sender.transform.position.z, 3);
+		Assert.Equal(-15, sender.receiver.transform.position.z, 1);
+		Assert.Equal(sender.transform.rotation.y, sender.receiver.transform.rotation.y, 3);
+		Assert.Equal(sender.transform.rotation.w, sender.receiver.transform.rotation.w, 3);
+	}
+
+	[Fact]
+	public void ARepeatedPacketNumberCountsAsOnePacket() {
+		Game.Load(1);
+		Scenes.Set(Game.Find<Sender>("Sender"), "packetLossRate", 1f);
+		Receiver receiver = Game.Find<Receiver>("Receiver");
+		receiver.Receive("1#0#0#1#0#0#0#1#");
+		Program.Play(0.1f);
+		Assert.Equal(1, receiver.transform.position.z);
 	}
 
 	[Fact]

@@ -19,20 +19,20 @@ public class RadioTests {
 		Assert.True(Game.Find<Renderer>("Disk").enabled);
 		Assert.False(Game.Find<Renderer>("AlbumArt").enabled);
 		Program.Play(1.5f);
-		Assert.Equal("Low Hum", Title());
-		Assert.Equal("The Generators", Game.Find<TextMesh>("SongArtist").text);
-		Assert.Equal("Cover0", Game.Find<Renderer>("AlbumArt").material.mainTexture.name);
+		Assert.Equal("High Whine", Title());
+		Assert.Equal("Oscillator", Game.Find<TextMesh>("SongArtist").text);
+		Assert.Equal("Cover2", Game.Find<Renderer>("AlbumArt").material.mainTexture.name);
 		Input.keysUp.Add(KeyCode.T);
 		Program.Play(1.6f);
-		Assert.Equal("Middle Tone", Title());
+		Assert.Equal("Low Hum", Title());
 		Program.Play(4.5f);
-		Assert.Equal("High Whine", Title());
+		Assert.Equal("Middle Tone", Title());
 		Input.keysUp.Add(KeyCode.Joystick1Button3);
 		Program.Play(4);
-		Assert.Equal("High Whine", Title());
+		Assert.Equal("Middle Tone", Title());
 		Input.keysUp.Add(KeyCode.Joystick1Button3);
 		Program.Play(1.6f);
-		Assert.Equal("Low Hum", Title());
+		Assert.Equal("High Whine", Title());
 	}
 
 	[Fact]
@@ -41,12 +41,12 @@ public class RadioTests {
 		Program.Play(1);
 		Assert.Equal(-1, Peak());
 		Program.Play(1);
-		Assert.InRange(Peak(), 3, 4);
+		Assert.Equal(11, Peak());
 		Input.keysUp.Add(KeyCode.T);
 		Program.Play(0.1f);
 		Assert.Equal(-1, Peak());
 		Program.Play(1.6f);
-		Assert.InRange(Peak(), 7, 8);
+		Assert.InRange(Peak(), 3, 4);
 		Input.keysUp.Add(KeyCode.Joystick1Button3);
 		Program.Play(0.1f);
 		Assert.Equal(-1, Peak());

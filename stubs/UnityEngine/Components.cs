@@ -46,14 +46,12 @@ namespace UnityEngine {
 			set => localRotation = Quaternion.Euler(value.x, value.y, value.z);
 		}
 
-		public void Translate(float x, float y, float z) {
-			position += rotation * new Vector3(x, y, z);
-		}
-
-		public void Rotate(float x, float y, float z) {
-			rotation = rotation * Quaternion.Euler(x, y, z);
+		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) {
+			position += relativeTo == Space.World ? new Vector3(x, y, z) : rotation * new Vector3(x, y, z);
 		}
 	}
+
+	public enum Space { World, Self }
 
 	public class Rigidbody : Component {
 		public Vector3 velocity, centerOfMass;
