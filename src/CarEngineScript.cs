@@ -99,7 +99,7 @@ public class CarEngineScript : MonoBehaviour {
 				Transform st = Instantiate(speedTrail, transform.position, transform.rotation) as Transform;
 				st.parent = transform;
 				// The side offset keeps every trail at least 1.5 units off the car's centre line.
-				st.localPosition = new Vector3(20f, Random.Range(0f, 4f), Random.value > (float).5 ? Random.Range(-7f, -1.5f) : Random.Range(1.5f, 7f));
+				st.localPosition = new Vector3(20f, Random.Range(0f, 4f), Random.value > .5f ? Random.Range(-7f, -1.5f) : Random.Range(1.5f, 7f));
 			}
 			
 			if(Time.time > 1.0f)
@@ -178,7 +178,7 @@ public class CarEngineScript : MonoBehaviour {
 		// rigidbody-local space.
 		rigidbody.centerOfMass = centreOfMass.localPosition;
 		
-		carSpeed = base.gameObject.rigidbody.velocity.magnitude;
+		carSpeed = rigidbody.velocity.magnitude;
 		
 		// Front wheels at 300 and 320 rpm in a gear ratio of 4 give 1240. GearRatio must not be
 		// empty.
@@ -202,7 +202,7 @@ public class CarEngineScript : MonoBehaviour {
 		// When a wheel spins against the requested direction, it brakes instead of driving.
 		// Reverse only takes over once the wheel has stopped. motorTorque keeps its last value
 		// meanwhile.
-		if (((float)FrontLeftWheel.rpm * VERTI) < 0) {
+		if ((FrontLeftWheel.rpm * VERTI) < 0) {
 			FrontLeftWheel.brakeTorque = 300f; 
 			FrontRightWheel.brakeTorque = 300f;
 
